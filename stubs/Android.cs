@@ -113,12 +113,7 @@ namespace Android.App
         public void RequestPermissions(string[] permissions, int requestCode)
         {
             var declared = Host.Xml("Properties/AndroidManifest.xml").Elements("uses-permission").Select(e => Host.Attr(e, "name"));
-            var results = permissions.Select(p => declared.Contains(p) ? Permission.Granted : Permission.Denied).ToArray();
-            for (int i = 0; i < permissions.Length; i++)
-            {
-                Host.Out.WriteLine("permission " + permissions[i] + ": " + results[i]);
-            }
-            OnRequestPermissionsResult(requestCode, permissions, results);
+            OnRequestPermissionsResult(requestCode, permissions, permissions.Select(p => declared.Contains(p) ? Permission.Granted : Permission.Denied).ToArray());
         }
 
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults)

@@ -23,7 +23,7 @@ namespace Xamarin.Essentials
 
         public static void Init(Activity activity, Bundle bundle) => Platform.activity = activity;
 
-        // The request asks the activity; its answer comes back here and completes the task.
+        // The request asks the activity; its answer comes back here, is shown and completes the task.
         internal static Task<PermissionStatus> Request(string permission)
         {
             var request = new TaskCompletionSource<PermissionStatus>();
@@ -36,6 +36,7 @@ namespace Xamarin.Essentials
         {
             if (requests.Remove(requestCode, out var request))
             {
+                Host.Out.WriteLine("permission " + string.Join(", ", permissions) + ": " + string.Join(", ", grantResults));
                 request.SetResult(grantResults.All(r => r == Android.Content.PM.Permission.Granted) ? PermissionStatus.Granted : PermissionStatus.Denied);
             }
         }
