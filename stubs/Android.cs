@@ -256,8 +256,7 @@ namespace Android.Views
     public enum ViewStates
     {
         Visible = 0,
-        Invisible = 4,
-        Gone = 8
+        Invisible = 4
     }
 
     public class View

@@ -46,7 +46,6 @@ namespace Syncfusion.Pdf
 
     public enum PdfCompressionLevel
     {
-        Normal,
         AboveNormal
     }
 
