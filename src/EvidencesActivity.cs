@@ -278,15 +278,14 @@ namespace EVMETRO
         }
 
 
-        public void OpenFile(string filePath)
+        public async void OpenFile(string filePath)
         {
             try
             {
                 
 
-                // The task is not awaited, so the catch covers only exceptions thrown before
-                // OpenAsync returns its task.
-                Launcher.OpenAsync(new OpenFileRequest
+                // The task is awaited, so the catch also covers a failure while opening.
+                await Launcher.OpenAsync(new OpenFileRequest
                 {
                     File = new ReadOnlyFile(@filePath)
                 });

@@ -101,7 +101,7 @@ namespace EVMETRO
         }
 
 
-        public void OpenFile(string filePath)
+        public async void OpenFile(string filePath)
         {
             
 try
@@ -109,7 +109,7 @@ try
 
 
 
-            Launcher.OpenAsync(new OpenFileRequest
+            await Launcher.OpenAsync(new OpenFileRequest
             {
                 File = new ReadOnlyFile(@filePath)
             });

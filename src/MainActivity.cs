@@ -83,17 +83,22 @@ namespace EVMETRO
         [Obsolete]
         void btn_ingresar_Click(object sender, EventArgs e)
         {
-            // The reports folder in downloads is created independently of the evidence folders.
-            if (!Directory.Exists(rutaS))
+            // A folder that can't be made (for example, storage permission not granted) is shown
+            // to the user, and the start screen, which lists the reports folder, is not opened.
+            try
             {
-                Directory.CreateDirectory(rutaS);
-            }
+                // The reports folder in downloads is created independently of the evidence folders.
+                if (!Directory.Exists(rutaS))
+                {
+                    Directory.CreateDirectory(rutaS);
+                }
 
-            // The service subfolders are created only when the DCIM root itself is missing. The
-            // codes must match the E01–E11 cases in EvidencesActivity.
-            if (!Directory.Exists(ruta))
-            {
-                Directory.CreateDirectory(ruta);
+                // Each service subfolder is created where it is missing, even when the DCIM root
+                // already exists. The codes must match the E01–E11 cases in EvidencesActivity.
+                if (!Directory.Exists(ruta))
+                {
+                    Directory.CreateDirectory(ruta);
+                }
 
 
 
@@ -108,9 +113,11 @@ namespace EVMETRO
                 Directory.CreateDirectory(ruta + "E09/");
                 Directory.CreateDirectory(ruta + "E10/");
                 Directory.CreateDirectory(ruta + "E11/");
-
-
-
+            }
+            catch (Exception ex)
+            {
+                Toast.MakeText(this, "Error Creando las carpetas, Error [ " + ex.Message + " ]", ToastLength.Long).Show();
+                return;
             }
 
 

@@ -128,14 +128,14 @@ namespace EVMETRO
         }
 
 
-        public void OpenFile(string filePath)
+        public async void OpenFile(string filePath)
         {
             try
             {
 
 
 
-                Launcher.OpenAsync(new OpenFileRequest
+                await Launcher.OpenAsync(new OpenFileRequest
                 {
                     File = new ReadOnlyFile(@filePath)
                 });
@@ -160,8 +160,18 @@ namespace EVMETRO
                 SaveMetaData = true,
             };
             // A null result means no photo was returned, for example when the camera was
-            // cancelled. Nothing changes in that case.
-            var foto = await CrossMedia.Current.TakePhotoAsync(opciones);
+            // cancelled. Nothing changes in that case, nor when the camera can't be used (its
+            // permission denied or no camera), which is shown to the user.
+            MediaFile foto;
+            try
+            {
+                foto = await CrossMedia.Current.TakePhotoAsync(opciones);
+            }
+            catch (System.Exception ex)
+            {
+                Toast.MakeText(this, "Error Usando la Camara, Error [ " + ex.Message + " ]", ToastLength.Long).Show();
+                return;
+            }
 
             if (foto == null) return;
 
@@ -203,6 +213,7 @@ namespace EVMETRO
 
                 fs.Close();
 
+            UserDialogs.Instance.HideLoading();
             // Closing returns to the checklist. The new photo shows up the next time this item is
             // opened.
             Finish();

@@ -1,5 +1,6 @@
 // Stand-ins for Acr.UserDialogs (the loading text is printed) and Xam.Plugin.Media (the camera
-// returns the picture whose path the user names at the device; an empty line cancels).
+// returns the picture whose path the user names at the device; an empty line cancels, and a path
+// with no file makes the camera fail).
 using System.IO;
 using System.Threading.Tasks;
 using Android.App;
@@ -15,6 +16,10 @@ namespace Acr.UserDialogs
         public static void Init(Activity activity) => Instance = new UserDialogs();
 
         public void ShowLoading(string title) => Host.Out.WriteLine("loading: " + title);
+
+        public void HideLoading()
+        {
+        }
     }
 }
 
@@ -28,7 +33,13 @@ namespace Plugin.Media
         {
             Host.Out.WriteLine("camera: name a picture (empty line cancels)");
             string line = Host.Input()?.Trim();
-            return Task.FromResult(string.IsNullOrEmpty(line) ? null : new MediaFile(Path.Combine(Host.Storage, line)));
+            if (string.IsNullOrEmpty(line))
+            {
+                return Task.FromResult<MediaFile>(null);
+            }
+            string path = Path.Combine(Host.Storage, line);
+            // A picture that isn't there is a camera that can't take one: the task fails.
+            return File.Exists(path) ? Task.FromResult(new MediaFile(path)) : Task.FromException<MediaFile>(new IOException("no picture at " + path));
         }
     }
 }

@@ -63,11 +63,17 @@ public class JobsTests : IDisposable
     }
 
     [Fact]
-    public void J2_ServiceFoldersOnlyWhenDcimFolderMissing()
+    public void J2_FolderThatCantBeMadeIsShownAndMissingServiceFoldersAreMade()
     {
         Directory.CreateDirectory(At("DCIM/CAMPDF"));
+        Directory.CreateDirectory(At("Download"));
+        File.WriteAllText(At("Download/CAMPDF"), "");
+        string output = Run(Enter);
+        Assert.Contains("toast: Error Creando las carpetas", output);
+        Assert.EndsWith("== MainActivity\nbtn_ingresar: Ingresar\n", output);
+        File.Delete(At("Download/CAMPDF"));
         Run(Enter);
-        Assert.Empty(Directory.GetDirectories(At("DCIM/CAMPDF")));
+        Assert.Equal(11, Directory.GetDirectories(At("DCIM/CAMPDF")).Length);
         Assert.True(Directory.Exists(At("Download/CAMPDF")));
     }
 
@@ -157,9 +163,10 @@ public class JobsTests : IDisposable
     }
 
     [Fact]
-    public void J7_CancelledCameraChangesNothing()
+    public void J7_CancelledOrFailedCameraChangesNothing()
     {
-        string output = Run(Enter, Register, "pick mainList 0", "tap btnCamera", "", "tap btnRegPhoto");
+        string output = Run(Enter, Register, "pick mainList 0", "tap btnCamera", "", "tap btnCamera", "nada.png", "tap btnRegPhoto");
+        Assert.Contains("toast: Error Usando la Camara", output);
         Assert.EndsWith("btnRegPhoto: Registrar Foto (hidden)\n", output);
         Assert.Empty(Photos("E01"));
     }
