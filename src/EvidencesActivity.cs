@@ -189,9 +189,7 @@ namespace EVMETRO
 
                     string filePath = files[icc];
 
-                    bool m = System.IO.File.Exists(filePath);
-
-                    if (m == true)
+                    if (System.IO.File.Exists(filePath))
                         {
                                                 var page = pdfDocument.Pages.Add();
                                                 var graphics = page.Graphics;
@@ -269,7 +267,7 @@ namespace EVMETRO
             }
             catch (Exception ex)
             {
-                Toast.MakeText(this, "Error Creando el archivo de Evidencia, Error [ "+ex.Message.ToString()+" ]", ToastLength.Long).Show();
+                Toast.MakeText(this, "Error Creando el archivo de Evidencia, Error [ "+ex.Message+" ]", ToastLength.Long).Show();
                 mainList.Enabled = true;
                 btnRegEv.Enabled = true;
             }

@@ -56,8 +56,8 @@ namespace EVMETRO
             UserDialogs.Init(this);
             // Both permission requests are started without awaiting. The button stays usable
             // whether or not they have been granted yet.
-            var t1 = Permissions.RequestAsync<Permissions.StorageWrite>();
-            var t2 = Permissions.RequestAsync<Permissions.Camera>();
+            Permissions.RequestAsync<Permissions.StorageWrite>();
+            Permissions.RequestAsync<Permissions.Camera>();
             
              
         }
