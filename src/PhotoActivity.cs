@@ -205,8 +205,8 @@ namespace EVMETRO
                 string filename = System.DateTime.Now.ToString("dd_MM_yyyy_HH-mm-ss");
                 // The file name has the form ev_{position}_{timestamp}.png, which is what
                 // EvidencesActivity and this activity search for.
-                string pdfPath = IOPath.Combine(path, "ev_" + pos_item + "_" + filename + ".png");
-                var fs = new FileStream(pdfPath, FileMode.Create);
+                string photoPath = IOPath.Combine(path, "ev_" + pos_item + "_" + filename + ".png");
+                var fs = new FileStream(photoPath, FileMode.Create);
 
                 // PNG is lossless, so Android ignores the quality value 98.
                 bitmap.Compress(Bitmap.CompressFormat.Png, 98, fs);
