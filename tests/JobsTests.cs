@@ -44,7 +44,7 @@ public class JobsTests : IDisposable
     UglyToad.PdfPig.Content.Page[] Report() => PdfDocument.Open(Directory.GetFiles(At("Download/CAMPDF")).Single()).GetPages().ToArray();
 
     [Fact]
-    public void J1_LaunchRequestsPermissionsAndShowsEnter()
+    public void LaunchRequestsPermissionsAndShowsEnter()
     {
         string output = Run();
         Assert.Contains("permission android.permission.WRITE_EXTERNAL_STORAGE: Granted", output);
@@ -53,7 +53,7 @@ public class JobsTests : IDisposable
     }
 
     [Fact]
-    public void J2_EnterMakesFoldersAndOpensStart()
+    public void EnterMakesFoldersAndOpensStart()
     {
         string output = Run(Enter);
         Assert.True(Directory.Exists(At("Download/CAMPDF")));
@@ -63,7 +63,7 @@ public class JobsTests : IDisposable
     }
 
     [Fact]
-    public void J2_FolderThatCantBeMadeIsShownAndMissingServiceFoldersAreMade()
+    public void FolderThatCantBeMadeIsShownAndMissingServiceFoldersAreMade()
     {
         Directory.CreateDirectory(At("DCIM/CAMPDF"));
         Directory.CreateDirectory(At("Download"));
@@ -78,7 +78,7 @@ public class JobsTests : IDisposable
     }
 
     [Fact]
-    public void J3_StartListsVisibleReportsAndOpensThem()
+    public void StartListsVisibleReportsAndOpensThem()
     {
         Directory.CreateDirectory(At("Download/CAMPDF/oculta"));
         File.WriteAllText(At("Download/CAMPDF/a.pdf"), "");
@@ -91,7 +91,7 @@ public class JobsTests : IDisposable
     }
 
     [Fact]
-    public void J3_GoneReportGivesToast()
+    public void GoneReportGivesToast()
     {
         Directory.CreateDirectory(At("Download/CAMPDF"));
         File.WriteAllText(At("Download/CAMPDF/a.pdf"), "");
@@ -100,7 +100,7 @@ public class JobsTests : IDisposable
     }
 
     [Fact]
-    public void J4_ChosenServiceOpensItsChecklistAndClosesStart()
+    public void ChosenServiceOpensItsChecklistAndClosesStart()
     {
         string output = Run(Enter, "pick spinner1 2", Register, "back");
         Assert.Contains("== EvidencesActivity\nmainList: \n  0 Peldaños en buen estado\n  1 Pasamanos firmes\n", output);
@@ -108,7 +108,7 @@ public class JobsTests : IDisposable
     }
 
     [Fact]
-    public void J5_EarlierPhotosAreKeptOnSi()
+    public void EarlierPhotosAreKeptOnSi()
     {
         Png("DCIM/CAMPDF/E01/ev_0_a.png", 40);
         string output = Run(Enter, Register, "tap btnRegEv", "answer Si");
@@ -119,7 +119,7 @@ public class JobsTests : IDisposable
     }
 
     [Fact]
-    public void J5_NoDeletesOnlyThatServicesPhotos()
+    public void NoDeletesOnlyThatServicesPhotos()
     {
         Png("DCIM/CAMPDF/E01/ev_0_a.png", 40);
         Png("DCIM/CAMPDF/E02/ev_0_a.png", 40);
@@ -132,7 +132,7 @@ public class JobsTests : IDisposable
     }
 
     [Fact]
-    public void J6_ItemShowsItsPhotosOrNone()
+    public void ItemShowsItsPhotosOrNone()
     {
         Png("DCIM/CAMPDF/E01/ev_0_a.png", 40);
         string output = Run(Enter, Register, "answer Si", "pick mainList 0", "pick Lista 0", "back", "pick mainList 2");
@@ -142,7 +142,7 @@ public class JobsTests : IDisposable
     }
 
     [Fact]
-    public void J6_J7_ItemOneIsNotItemTen()
+    public void ItemOneIsNotItemTen()
     {
         Png("DCIM/CAMPDF/E01/ev_1_a.png", 40);
         Png("DCIM/CAMPDF/E01/ev_10_a.png", 40);
@@ -152,7 +152,7 @@ public class JobsTests : IDisposable
     }
 
     [Fact]
-    public void J7_PhotoIsSavedAsPngForItsItem()
+    public void PhotoIsSavedAsPngForItsItem()
     {
         string output = Run(Enter, Register, "pick mainList 1", "tap btnCamera", Png("foto.png", 400), "tap btnRegPhoto");
         Assert.Contains("imageView3: image 400x200\nbtnRegPhoto: Registrar Foto\n", output);
@@ -163,7 +163,7 @@ public class JobsTests : IDisposable
     }
 
     [Fact]
-    public void J7_CancelledOrFailedCameraChangesNothing()
+    public void CancelledOrFailedCameraChangesNothing()
     {
         string output = Run(Enter, Register, "pick mainList 0", "tap btnCamera", "", "tap btnCamera", "nada.png", "tap btnRegPhoto");
         Assert.Contains("toast: Error Usando la Camara", output);
@@ -172,7 +172,7 @@ public class JobsTests : IDisposable
     }
 
     [Fact]
-    public void J8_ReportIsWrittenOpenedAndPhotosDeleted()
+    public void ReportIsWrittenOpenedAndPhotosDeleted()
     {
         Png("DCIM/CAMPDF/E01/ev_0_a.png", 40);
         string output = Run(Enter, Register, "answer Si", "tap btnRegEv");
@@ -183,7 +183,7 @@ public class JobsTests : IDisposable
     }
 
     [Fact]
-    public void J8_PagePerPhotoPlaceholderAndSize()
+    public void PagePerPhotoPlaceholderAndSize()
     {
         Png("DCIM/CAMPDF/E01/ev_0_a.png", 40);
         Png("DCIM/CAMPDF/E01/ev_0_b.png", 40);
@@ -197,7 +197,7 @@ public class JobsTests : IDisposable
     }
 
     [Fact]
-    public void J8_UnwritableReportKeepsPhotosAndScreen()
+    public void UnwritableReportKeepsPhotosAndScreen()
     {
         Png("DCIM/CAMPDF/E01/ev_0_a.png", 40);
         string output = Run(Enter, Register, "answer Si", (Action)(() => Directory.Delete(At("Download/CAMPDF"))), "tap btnRegEv");
